@@ -43,8 +43,8 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
             
         }
         ScriptManager.RegisterStartupScript(this.Page, typeof(System.Web.UI.Page), "Expand", "<SCRIPT LANGUAGE='javascript'>" + "expandcollapse('div" + HttpUtility.JavaScriptStringEncode(hdncustid.Value) + "','one');</script>", false);
-        ScriptManager.RegisterStartupScript(this.Page, typeof(System.Web.UI.Page), "Expand", "<SCRIPT LANGUAGE='javascript'>" + "expandcollapse('div" + HttpUtility.JavaScriptStringEncode(hdnchallanid.Value) + "','one');</script>", false);
-        ScriptManager.RegisterStartupScript(this.Page, typeof(System.Web.UI.Page), "Expand", "<SCRIPT LANGUAGE='javascript'>" + "expandcollapse('div" + HttpUtility.JavaScriptStringEncode(hdnitemid.Value) + "','one');</script>", false);
+        ScriptManager.RegisterStartupScript(this.Page, typeof(System.Web.UI.Page), "ExpandChallan", "<SCRIPT LANGUAGE='javascript'>" + "expandcollapse('div" + HttpUtility.JavaScriptStringEncode(hdnchallanid.Value) + "','two');</script>", false);
+        ScriptManager.RegisterStartupScript(this.Page, typeof(System.Web.UI.Page), "ExpandItem", "<SCRIPT LANGUAGE='javascript'>" + "expandcollapse('div" + HttpUtility.JavaScriptStringEncode(hdnitemid.Value) + "','three');</script>", false);
         
     }
 
