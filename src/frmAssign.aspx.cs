@@ -639,7 +639,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         gvUniqueID = gvPara.UniqueID;
         gvPara.EditIndex = e.NewEditIndex;
 
-        strKeynm = grdPara.DataKeys[int.Parse(e.NewEditIndex.ToString())].Values["TestTypeID"].ToString();
+        strKeynm = grdPara.DataKeys[((GridViewRow)gvPara.NamingContainer).RowIndex].Values["TestTypeID"].ToString();
 
         setParaGrid(gvPara, strKeynm);
 
@@ -657,7 +657,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         
         gvPara.EditIndex = -1;
 
-        string strKeynm = grdPara.DataKeys[int.Parse(e.RowIndex.ToString())].Values["TestTypeID"].ToString();
+        string strKeynm = grdPara.DataKeys[((GridViewRow)gvPara.NamingContainer).RowIndex].Values["TestTypeID"].ToString();
 
         setParaGrid(gvPara, strKeynm);
 
@@ -798,7 +798,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
       
         GridView grdPara = (GridView)(((GridView)sender).Parent.Parent.Parent.Parent);
 
-        iditemid = grdPara.DataKeys[e.RowIndex].Value.ToString();
+        iditemid = grdPara.DataKeys[((GridViewRow)((GridView)sender).NamingContainer).RowIndex].Value.ToString();
 
 
         GridView grdSun = (GridView)sender;
