@@ -1,0 +1,115 @@
+// Drives frmAssign.aspx in headless Chromium on the sample data (db/sample.sql); run by ./site test.
+const { test, before, after, beforeEach } = require('node:test');
+const assert = require('node:assert');
+const { chromium } = require('playwright-core');
+
+const url = process.env.PAGE_URL || 'http://127.0.0.1:8080/frmAssign.aspx';
+let browser, page, alerts;
+
+before(async () => {
+    browser = await chromium.launch({
+        executablePath: '/usr/bin/chromium',
+        args: ['--no-sandbox', '--disable-gpu', '--disable-background-networking', '--disable-component-update', '--disable-sync', '--no-first-run'],
+    });
+});
+after(() => browser.close());
+beforeEach(async () => {
+    page = await (await browser.newContext()).newPage();
+    alerts = [];
+    page.on('dialog', dialog => { alerts.push(dialog.message()); dialog.accept(); });
+    await page.goto(url);
+});
+
+const expand = (id, level) => page.click(`a[href="javascript:expandcollapse('div${id}', '${level}');"]`);
+const postBack = locator => Promise.all([page.waitForEvent('load'), locator.click()]);
+const testTypeRow = name => page.locator('#div2_three tr', { hasText: name }).first();
+const para = () => testTypeRow('Physical').locator('table[id*=GridPara]');
+const paraRow = name => para().locator('tr', { hasText: name });
+const text = async locator => (await locator.innerText()).replace(/\s+/g, ' ').trim();
+
+// Opens customer 2, challan 2 and item 2 (Tap water), and saves the named parameters of its test type Physical.
+async function pick(...names) {
+    await expand(2, 'one'); await expand(2, 'two'); await expand(2, 'three');
+    await postBack(testTypeRow('Physical').getByText('Parameters'));
+    for (const name of names) await page.locator('#gdvItem tr', { hasText: name }).locator('input[type=checkbox]').check();
+    await postBack(page.locator('#btnSavePara'));
+}
+
+test('customers are listed and each level opens its own div though customer, challan and item share a number', async () => {
+    assert.match(await text(page.locator('#gridCustomer')), /Acme Foods.*River Water Works.*Hill Dairy/);
+    await expand(3, 'one');
+    assert.ok(await page.isVisible('#div3_one'));
+    assert.ok(!await page.isVisible('#div3_two'));
+    await expand(3, 'two');
+    await expand(3, 'three');
+    for (const level of ['one', 'two', 'three']) assert.ok(await page.isVisible(`#div3_${level}`), level);
+    assert.match(await text(page.locator('#div3_three')), /Chemical.*Physical/);
+    await expand(3, 'three');
+    assert.ok(!await page.isVisible('#div3_three'));
+    assert.ok(await page.isVisible('#div3_two'));
+});
+
+test('a test type opens its own parameters in the modal popup, and Cancel closes it', async () => {
+    await expand(2, 'one'); await expand(2, 'two'); await expand(2, 'three');
+    await postBack(testTypeRow('Physical').getByText('Parameters'));
+    assert.ok(await page.isVisible('#pnlNewPara'));
+    assert.ok(await page.isVisible('.modalBackground'));
+    assert.ok(await page.isVisible('#div2_three'), 'the opened levels are opened again');
+    assert.match(await text(page.locator('#gdvItem')), /Moisture 0.00 14.00 .*Density .*Temperature 2.00 8.00/);
+    assert.doesNotMatch(await text(page.locator('#gdvItem')), /pH/);
+    await page.click('#btnCancel');
+    assert.ok(!await page.isVisible('#pnlNewPara'));
+    assert.ok(!await page.isVisible('.modalBackground'));
+    await testTypeRow('Physical').getByText('Parameters').click();
+    assert.ok(await page.isVisible('#pnlNewPara'), 'the target control shows it again');
+});
+
+test('the ticked parameters are saved under their test type only', async () => {
+    await pick('Moisture', 'Temperature');
+    assert.ok(!await page.isVisible('#pnlNewPara'));
+    assert.ok(await page.isVisible('#div2_three'));
+    assert.match(await text(para()), /Moisture 0.00 14.00 .*Temperature 2.00 8.00/);
+    assert.doesNotMatch(await text(para()), /Density/);
+    assert.equal(await testTypeRow('Chemical').locator('table[id*=GridPara]').count(), 0);
+});
+
+test('editing fills the remark from the result, and update keeps result and remark for the row and its item', async () => {
+    await pick('Moisture', 'Density', 'Temperature');
+    await postBack(paraRow('Temperature').getByText('Edit'));
+    const boxes = paraRow('Temperature').locator('input[type=text]');
+    assert.deepEqual(await boxes.evaluateAll(inputs => inputs.map(input => input.value)), ['2.00', '8.00', '', '']);
+    await boxes.nth(2).pressSequentially('5');
+    assert.equal(await boxes.nth(3).inputValue(), 'Within range');
+    await boxes.nth(2).pressSequentially('0');
+    assert.equal(await boxes.nth(3).inputValue(), 'Out of range');
+    await postBack(para().getByText('Update'));
+    assert.equal(await para().locator('input').count(), 0);
+    assert.match(await text(paraRow('Temperature')), /Temperature 2.00 8.00 50 Out of range/);
+    assert.match(await text(paraRow('Moisture')), /Moisture 0.00 14.00$/);
+
+    await postBack(testTypeRow('Physical').getByText('Parameters'));
+    await page.locator('#gdvItem tr', { hasText: 'Temperature' }).locator('input[type=checkbox]').check();
+    await postBack(page.locator('#btnSavePara'));
+    assert.match(await text(page.locator('#div2_two tr', { hasText: 'Tap water' }).first()), /Tap water Out of range/);
+    assert.match(await text(paraRow('Temperature')), /50 Out of range/);
+});
+
+test('cancel leaves edit mode without keeping what was typed', async () => {
+    await pick('Moisture', 'Density', 'Temperature');
+    await postBack(paraRow('Temperature').getByText('Edit'));
+    await paraRow('Temperature').locator('input[type=text]').nth(2).pressSequentially('7');
+    await postBack(para().getByText('Cancel'));
+    assert.equal(await para().locator('input').count(), 0);
+    assert.match(await text(paraRow('Temperature')), /Temperature 2.00 8.00$/);
+});
+
+test('delete removes the row with an alert, and deleting the last hides the grid', async () => {
+    await pick('Moisture', 'Density');
+    await postBack(paraRow('Moisture').getByText('Delete'));
+    assert.deepEqual(alerts, ['Moisture Deleted Successfully. ']);
+    assert.match(await text(para()), /Density/);
+    assert.doesNotMatch(await text(para()), /Moisture/);
+    await postBack(paraRow('Density').getByText('Delete'));
+    assert.equal(alerts[1], 'Density Deleted Successfully. ');
+    assert.equal(await para().count(), 0);
+});
