@@ -56,8 +56,7 @@ CREATE PROCEDURE sp_tbCustMaster(IN flag INT, IN CustID INT, IN CustNm VARCHAR(1
     OUT ResultId INT, OUT OutParaID VARCHAR(150), OUT OutParaTable VARCHAR(150))
 BEGIN
     IF flag = 6 THEN
-        SELECT c.CustID, c.CustNm, c.CustAddress, c.CustPhone, c.CustEmail, c.CustContactPerson
-        FROM tbCustMaster c ORDER BY c.CustID;
+        SELECT c.CustID, c.CustNm FROM tbCustMaster c ORDER BY c.CustID;
     END IF;
 END//
 
@@ -67,11 +66,9 @@ CREATE PROCEDURE sp_tbChallanMaster(IN flag INT, IN ChallanID INT, IN ChallanDat
     OUT ResultId INT, OUT OutParaID VARCHAR(150), OUT OutParaTable VARCHAR(150))
 BEGIN
     IF flag = 6 THEN
-        SELECT c.ChallanID, c.ChallanDate, c.CustID, c.Cust_Challanno, c.Challan_Description
-        FROM tbChallanMaster c WHERE c.CustID = CustID ORDER BY c.ChallanID;
+        SELECT c.ChallanID, c.Cust_Challanno FROM tbChallanMaster c WHERE c.CustID = CustID ORDER BY c.ChallanID;
     ELSEIF flag = 7 THEN
-        SELECT i.ItemID, i.ChallanID, i.ItemNm
-        FROM tbChallanItem i WHERE i.ChallanID = ChallanID ORDER BY i.ItemID;
+        SELECT i.ItemID, i.ItemNm FROM tbChallanItem i WHERE i.ChallanID = ChallanID ORDER BY i.ItemID;
     END IF;
 END//
 
@@ -80,7 +77,7 @@ CREATE PROCEDURE sp_tbTestTypeMaster(IN flag INT, IN TestTypeId INT, IN TestType
     OUT ResultId VARCHAR(150), OUT OutParaID VARCHAR(150), OUT OutParaTable VARCHAR(150))
 BEGIN
     IF flag = 2 THEN
-        SELECT t.TestTypeID, t.TestTypeNm, t.TestTypeDescription FROM tbTestTypeMaster t ORDER BY t.TestTypeID;
+        SELECT t.TestTypeID, t.TestTypeNm FROM tbTestTypeMaster t ORDER BY t.TestTypeID;
     END IF;
 END//
 
