@@ -27,10 +27,15 @@ const para = () => testTypeRow('Physical').locator('table[id*=GridPara]');
 const paraRow = name => para().locator('tr', { hasText: name });
 const text = async locator => (await locator.innerText()).replace(/\s+/g, ' ').trim();
 
-// Opens customer 2, challan 2 and item 2 (Tap water), and saves the named parameters of its test type Physical.
-async function pick(...names) {
+// Opens customer 2, challan 2 and item 2 (Tap water), and the parameters of its test type Physical.
+async function openPhysicalParameters() {
     await expand(2, 'one'); await expand(2, 'two'); await expand(2, 'three');
     await postBack(testTypeRow('Physical').getByText('Parameters'));
+}
+
+// Saves the named parameters of Physical under item 2.
+async function pick(...names) {
+    await openPhysicalParameters();
     for (const name of names) await page.locator('#gdvItem tr', { hasText: name }).locator('input[type=checkbox]').check();
     await postBack(page.locator('#btnSavePara'));
 }
@@ -50,8 +55,7 @@ test('customers are listed and each level opens its own div though customer, cha
 });
 
 test('a test type opens its own parameters in the modal popup, and Cancel closes it', async () => {
-    await expand(2, 'one'); await expand(2, 'two'); await expand(2, 'three');
-    await postBack(testTypeRow('Physical').getByText('Parameters'));
+    await openPhysicalParameters();
     assert.ok(await page.isVisible('#pnlNewPara'));
     assert.ok(await page.isVisible('.modalBackground'));
     assert.ok(await page.isVisible('#div2_three'), 'the opened levels are opened again');
