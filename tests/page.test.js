@@ -20,7 +20,12 @@ beforeEach(async () => {
     await page.goto(url);
 });
 
-const expand = (id, level) => page.click(`a[href="javascript:expandcollapse('div${id}', '${level}');"]`);
+// Clicks a level's link and waits for its javascript: href, which runs after the click returns, to toggle the div.
+async function expand(id, level) {
+    const div = page.locator(`#div${id}_${level}`), shown = await div.isVisible();
+    await page.click(`a[href="javascript:expandcollapse('div${id}', '${level}');"]`);
+    await div.waitFor({ state: shown ? 'hidden' : 'visible' });
+}
 const postBack = locator => Promise.all([page.waitForEvent('load'), locator.click()]);
 const testTypeRow = name => page.locator('#div2_three tr', { hasText: name }).first();
 const para = () => testTypeRow('Physical').locator('table[id*=GridPara]');
