@@ -3,6 +3,7 @@
 <!DOCTYPE html>
 <html>
 <head runat="server">
+    <meta charset="utf-8" />
     <title>Assign Test Parameters</title>
     <style type="text/css">
         body { font-family: sans-serif; font-size: 13px; }
