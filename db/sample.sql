@@ -1,4 +1,4 @@
--- Sample data: customer 3, challan 3 and item 3 share a number on purpose.
+-- Sample data: customer 3, challan 3 and item 3 share a number on purpose; Turbidity has no minimum.
 USE labdb;
 INSERT INTO tbCustMaster (CustID, CustNm, CustPhone) VALUES
     (1, 'Acme Foods', '555-0101'), (2, 'River Water Works', '555-0102'), (3, 'Hill Dairy', '555-0103');
@@ -13,4 +13,5 @@ INSERT INTO tbTestTypeMaster (TestTypeID, TestTypeNm, TestTypeDescription) VALUE
     (1, 'Chemical', 'Chemical analysis'), (2, 'Physical', 'Physical properties');
 INSERT INTO tbTestParaMaster (TestTypeID, ParaNm, MinValue, `MaxValue`) VALUES
     (1, 'pH', 6.50, 8.50), (1, 'Chloride', 0.00, 250.00), (1, 'Hardness', 0.00, 300.00),
-    (2, 'Moisture', 0.00, 14.00), (2, 'Density', 1.00, 1.10), (2, 'Temperature', 2.00, 8.00);
+    (2, 'Moisture', 0.00, 14.00), (2, 'Density', 1.00, 1.10), (2, 'Temperature', 2.00, 8.00),
+    (2, 'Turbidity', NULL, 5.00);

@@ -582,7 +582,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
                 {
                     dtSetpara.Rows.Add(hdncustid.Value, hdnchallanid.Value, hdnitemid.Value, gdvItem.DataKeys[row.RowIndex].Values[1].ToString(),paraId.ToString(),
                             gdvItem.Rows[row.RowIndex].Cells[2].Text.ToString(),
-                            gdvItem.Rows[row.RowIndex].Cells[3].Text.ToString(), gdvItem.Rows[row.RowIndex].Cells[4].Text.ToString(), "", "");
+                            HttpUtility.HtmlDecode(gdvItem.Rows[row.RowIndex].Cells[3].Text.ToString()), HttpUtility.HtmlDecode(gdvItem.Rows[row.RowIndex].Cells[4].Text.ToString()), "", "");
                 }
                 catch (Exception)
                 {
@@ -851,7 +851,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
 
             if (tchallanno != null && tantidite != null && tCustID != null)
             {
-                tCustID.Attributes.Add("onkeyup", "return  setRemark(" + tchallanno.Text + "," + tantidite.Text + ",this," + tremark.ClientID + ");");
+                tCustID.Attributes.Add("onkeyup", "return  setRemark('" + HttpUtility.JavaScriptStringEncode(tchallanno.Text) + "','" + HttpUtility.JavaScriptStringEncode(tantidite.Text) + "',this," + tremark.ClientID + ");");
                    
 
             }

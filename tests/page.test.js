@@ -103,6 +103,14 @@ test('editing fills the remark from the result, and update keeps result and rema
     assert.match(await text(paraRow('Temperature')), /50 Out of range/);
 });
 
+test('a parameter without a minimum still fills its remark from the result', async () => {
+    await pick('Turbidity');
+    await postBack(paraRow('Turbidity').getByText('Edit'));
+    const boxes = paraRow('Turbidity').locator('input[type=text]');
+    await boxes.nth(2).pressSequentially('3');
+    assert.equal(await boxes.nth(3).inputValue(), 'Within range');
+});
+
 test('cancel leaves edit mode without keeping what was typed', async () => {
     await pick('Moisture', 'Density', 'Temperature');
     await postBack(paraRow('Temperature').getByText('Edit'));
