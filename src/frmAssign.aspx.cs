@@ -698,7 +698,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
             {
 
                 
-                dtDel.Rows[e.RowIndex].Delete();
+                dtDel.Select("ParaID = '" + gdv.DataKeys[e.RowIndex].Value + "'")[0].Delete();
                 dtDel.AcceptChanges();
                 Session["ParaDetails"] = dtDel;
                 gdv.EnableViewState = true;

@@ -27,8 +27,8 @@ async function expand(id, level) {
     await div.waitFor({ state: shown ? 'hidden' : 'visible' });
 }
 const postBack = locator => Promise.all([page.waitForEvent('load'), locator.click()]);
-const testTypeRow = name => page.locator('#div2_three tr', { hasText: name }).first();
-const para = () => testTypeRow('Physical').locator('table[id*=GridPara]');
+const testTypeRow = (name, item = 2) => page.locator(`#div${item}_three tr`, { hasText: name }).first();
+const para = (item = 2) => testTypeRow('Physical', item).locator('table[id*=GridPara]');
 const paraRow = name => para().locator('tr', { hasText: name });
 const text = async locator => (await locator.innerText()).replace(/\s+/g, ' ').trim();
 
@@ -129,4 +129,14 @@ test('delete removes the row with an alert, and deleting the last hides the grid
     await postBack(paraRow('Density').getByText('Delete'));
     assert.equal(alerts[1], 'Density Deleted Successfully. ');
     assert.equal(await para().count(), 0);
+});
+
+test('a delete in another item\'s list of the same test type removes the parameter pressed', async () => {
+    await pick('Moisture', 'Density', 'Temperature');
+    await postBack(paraRow('Moisture').getByText('Delete'));
+    await expand(3, 'one'); await expand(3, 'two'); await expand(3, 'three');
+    await postBack(para(3).locator('tr', { hasText: 'Density' }).getByText('Delete'));
+    assert.deepEqual(alerts, ['Moisture Deleted Successfully. ', 'Density Deleted Successfully. ']);
+    assert.match(await text(para(3)), /Temperature/);
+    assert.doesNotMatch(await text(para(3)), /Density|Moisture/);
 });
