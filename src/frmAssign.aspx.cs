@@ -737,6 +737,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
                 string msg1 = "Can\\'t delete this row..";
                 string script1 = string.Format("alert('{0}');", msg1);
                 ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "MyScript", script1, true);
+                return;
             }
 
             string msg = string.Empty;

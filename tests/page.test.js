@@ -131,7 +131,7 @@ test('delete removes the row with an alert, and deleting the last hides the grid
     assert.equal(await para().count(), 0);
 });
 
-test('a delete in another item\'s list of the same test type removes the parameter pressed', async () => {
+test('a delete in another item\'s list of the same test type removes the parameter pressed, or says it can\'t', async () => {
     await pick('Moisture', 'Density', 'Temperature');
     await postBack(paraRow('Moisture').getByText('Delete'));
     await expand(3, 'one'); await expand(3, 'two'); await expand(3, 'three');
@@ -139,4 +139,8 @@ test('a delete in another item\'s list of the same test type removes the paramet
     assert.deepEqual(alerts, ['Moisture Deleted Successfully. ', 'Density Deleted Successfully. ']);
     assert.match(await text(para(3)), /Temperature/);
     assert.doesNotMatch(await text(para(3)), /Density|Moisture/);
+    await postBack(para(3).locator('tr', { hasText: 'Temperature' }).getByText('Delete'));
+    await expand(2, 'one'); await expand(2, 'two'); await expand(2, 'three');
+    await postBack(para().locator('tr', { hasText: 'Temperature' }).getByText('Delete'));
+    assert.deepEqual(alerts.slice(2), ['Temperature Deleted Successfully. ', "Can't delete this row.."]);
 });
