@@ -762,6 +762,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
 
         catch
         {
+            ScriptManager.RegisterStartupScript(this.Page, this.Page.GetType(), "MyScript", "alert('Can\\'t delete this row..');", true);
         }
 
     }
