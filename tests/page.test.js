@@ -29,12 +29,17 @@ async function expand(id, level) {
 const postBack = locator => Promise.all([page.waitForEvent('load'), locator.click()]);
 const testTypeRow = (name, item = 2) => page.locator(`#div${item}_three tr`, { hasText: name }).first();
 const para = (item = 2) => testTypeRow('Physical', item).locator('table[id*=GridPara]');
-const paraRow = name => para().locator('tr', { hasText: name });
+const paraRow = (name, item = 2) => para(item).locator('tr', { hasText: name });
 const text = async locator => (await locator.innerText()).replace(/\s+/g, ' ').trim();
+
+// Opens the customer, challan and item that share the number id.
+async function openItem(id) {
+    for (const level of ['one', 'two', 'three']) await expand(id, level);
+}
 
 // Opens customer 2, challan 2 and item 2 (Tap water), and the parameters of its test type Physical.
 async function openPhysicalParameters() {
-    await expand(2, 'one'); await expand(2, 'two'); await expand(2, 'three');
+    await openItem(2);
     await postBack(testTypeRow('Physical').getByText('Parameters'));
 }
 
@@ -134,13 +139,13 @@ test('delete removes the row with an alert, and deleting the last hides the grid
 test('a delete in another item\'s list of the same test type removes the parameter pressed, or says it can\'t', async () => {
     await pick('Moisture', 'Density', 'Temperature');
     await postBack(paraRow('Moisture').getByText('Delete'));
-    await expand(3, 'one'); await expand(3, 'two'); await expand(3, 'three');
-    await postBack(para(3).locator('tr', { hasText: 'Density' }).getByText('Delete'));
+    await openItem(3);
+    await postBack(paraRow('Density', 3).getByText('Delete'));
     assert.deepEqual(alerts, ['Moisture Deleted Successfully. ', 'Density Deleted Successfully. ']);
     assert.match(await text(para(3)), /Temperature/);
     assert.doesNotMatch(await text(para(3)), /Density|Moisture/);
-    await postBack(para(3).locator('tr', { hasText: 'Temperature' }).getByText('Delete'));
-    await expand(2, 'one'); await expand(2, 'two'); await expand(2, 'three');
-    await postBack(para().locator('tr', { hasText: 'Temperature' }).getByText('Delete'));
+    await postBack(paraRow('Temperature', 3).getByText('Delete'));
+    await openItem(2);
+    await postBack(paraRow('Temperature').getByText('Delete'));
     assert.deepEqual(alerts.slice(2), ['Temperature Deleted Successfully. ', "Can't delete this row.."]);
 });
