@@ -163,12 +163,12 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
 
         
         
-        GridView gvNewPara = new GridView();
-        gvNewPara=(GridView)rw.FindControl("GridChallan");
-        if (gvNewPara.UniqueID == gvUniqueID)
+        GridView gvNewChallan = new GridView();
+        gvNewChallan=(GridView)rw.FindControl("GridChallan");
+        if (gvNewChallan.UniqueID == gvUniqueID)
         {
-            gvNewPara.PageIndex = gvNewPageIndex;
-            gvNewPara.EditIndex = gvEditIndex;
+            gvNewChallan.PageIndex = gvNewPageIndex;
+            gvNewChallan.EditIndex = gvEditIndex;
 
             if (gvSortExpr != string.Empty)
             {
@@ -180,8 +180,8 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
 
 
         string custid = ((System.Data.DataRowView)(e.Row.DataItem)).Row["CustID"].ToString();
-        gvNewPara.DataSource =Populatechallan(Convert.ToInt32(custid));
-        gvNewPara.DataBind();
+        gvNewChallan.DataSource =Populatechallan(Convert.ToInt32(custid));
+        gvNewChallan.DataBind();
 
 
 
@@ -189,9 +189,9 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         string Promoter = e.Row.ClientID;
         if (e.Row.RowType == DataControlRowType.DataRow)
         {
-            GridView gvpara = (GridView)e.Row.FindControl("GridChallan") as GridView;
-            int Count = gvpara.Rows.Count;
-            GridViewRow FooterRow = gvpara.FooterRow;
+            GridView gvchallan = (GridView)e.Row.FindControl("GridChallan") as GridView;
+            int Count = gvchallan.Rows.Count;
+            GridViewRow FooterRow = gvchallan.FooterRow;
         }
 
     }
@@ -315,11 +315,11 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         gvNewTestType.DataSource = PopulateTestTypes();
         gvNewTestType.DataBind();
 
-        Label lblDiscounts;
+        Label lblRemark;
 
-        lblDiscounts = (Label)e.Row.FindControl("lblremark");
+        lblRemark = (Label)e.Row.FindControl("lblremark");
 
-        if (lblDiscounts != null)
+        if (lblRemark != null)
         {
          
 
@@ -330,7 +330,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
 
                 if (dtItemInfo.Rows[0]["ItemID"].ToString() == itemid)
                 {
-                    lblDiscounts.Text = dtItemInfo.Rows[0]["Remark"].ToString();  
+                    lblRemark.Text = dtItemInfo.Rows[0]["Remark"].ToString();  
                
                 }
 
@@ -365,7 +365,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
     string strScript = string.Empty;
         GridView gdvTestType = (GridView)sender;
         String gvid = gdvTestType.ClientID;
-        int newIndex = 0;
+        int testtypeid = 0;
         
         if (e.CommandName == "ShowPara")
         {
@@ -377,7 +377,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
          if (row.RowType == DataControlRowType.DataRow)
           {
             GridView gvPara = (GridView)(row.FindControl("GridPara"));
-            newIndex = int.Parse(gdvTestType.DataKeys[row.RowIndex].Values[0].ToString());
+            testtypeid = int.Parse(gdvTestType.DataKeys[row.RowIndex].Values[0].ToString());
 
             LinkButton lnkShowPara = (LinkButton)row.FindControl("lnkShowPara");
             AjaxControlToolkit.ModalPopupExtender mpeShow = new ModalPopupExtender();
@@ -387,11 +387,11 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
             mpeShow.CancelControlID = btnCancel.UniqueID;
             mpeShow.BackgroundCssClass = "modalBackground";
             row.Cells[1].Controls.Add(mpeShow);
-            PopulatePara(newIndex); 
-            hdntesttype.Value = newIndex.ToString();
+            PopulatePara(testtypeid); 
+            hdntesttype.Value = testtypeid.ToString();
             if (row.RowType == DataControlRowType.DataRow)
             {
-                setParaGrid(gvPara, newIndex.ToString());
+                setParaGrid(gvPara, testtypeid.ToString());
             }
             mpeShow.Show();
         }
@@ -500,8 +500,8 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         DataSet dsa = new DataSet();
         GridView GridView1 = (GridView)gv1;
         GridView gva = (GridView)gv1;
-        int testypeid = Convert.ToInt32(id);
-        GridView1.DataSource = PopulateChallanItems(testypeid);
+        int challanid = Convert.ToInt32(id);
+        GridView1.DataSource = PopulateChallanItems(challanid);
         GridView1.DataBind();
     }
     public void BindTestInnerGrid(GridView gv1)
@@ -509,7 +509,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
 
         dbobj.dbManager.Open();
         dbobj.dbManager.CreateParameters(10);
-        DataSet dcust = new DataSet();
+        DataSet dtesttype = new DataSet();
         
             dbobj.dbManager.Open();
 
@@ -522,9 +522,9 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
                 dbobj.dbManager.AddParameters(6, "@ResultId", "inoutparam", "Output", 150);
                 dbobj.dbManager.AddParameters(7, "@OutParaID", "inoutparam", "Output", 150);
                 dbobj.dbManager.AddParameters(8, "@OutParaTable", "inoutparam", "Output", 150);
-                 dcust = dbobj.dbManager.ExecuteDataSet(CommandType.StoredProcedure, "sp_tbTestTypeMaster");
+                 dtesttype = dbobj.dbManager.ExecuteDataSet(CommandType.StoredProcedure, "sp_tbTestTypeMaster");
 
-                 gv1.DataSource = dcust;
+                 gv1.DataSource = dtesttype;
                  gv1.DataBind();
     }
 
@@ -532,7 +532,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
     {
         dbobj.dbManager.Open();
         dbobj.dbManager.CreateParameters(10);
-        DataSet dcust = new DataSet();
+        DataSet dtesttype = new DataSet();
 
         dbobj.dbManager.Open();
 
@@ -545,9 +545,9 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         dbobj.dbManager.AddParameters(6, "@ResultId", "inoutparam", "Output", 150);
         dbobj.dbManager.AddParameters(7, "@OutParaID", "inoutparam", "Output", 150);
         dbobj.dbManager.AddParameters(8, "@OutParaTable", "inoutparam", "Output", 150);
-        dcust = dbobj.dbManager.ExecuteDataSet(CommandType.StoredProcedure, "sp_tbTestTypeMaster");
+        dtesttype = dbobj.dbManager.ExecuteDataSet(CommandType.StoredProcedure, "sp_tbTestTypeMaster");
 
-        return dcust;
+        return dtesttype;
     }
 
 
@@ -600,14 +600,14 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         {
             if (rwCust.RowType == DataControlRowType.DataRow)
             {
-                GridView gvNewCust = (GridView)rwCust.FindControl("GridChallan");
+                GridView gvNewChallan = (GridView)rwCust.FindControl("GridChallan");
 
-                foreach (GridViewRow rwChallan in gvNewCust.Rows)
+                foreach (GridViewRow rwChallan in gvNewChallan.Rows)
                 {
                    
                     if (rwChallan.RowType == DataControlRowType.DataRow)
                     {
-                        strChallan = Convert.ToString(gvNewCust.DataKeys[rwChallan.RowIndex].Value.ToString());
+                        strChallan = Convert.ToString(gvNewChallan.DataKeys[rwChallan.RowIndex].Value.ToString());
                         GridView gvNewItem = (GridView)rwChallan.FindControl("GridItem");
                         
                         BindItemInnerGrid(gvNewItem, strChallan);
@@ -635,11 +635,11 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         string strKeynm = "";
         GridView gvPara =(GridView)(sender);
         string strPara = ((GridView)sender).ClientID;
-        GridView grdPara =(GridView)(((GridView)(sender)).Parent.Parent.Parent.Parent);
+        GridView grdTestType =(GridView)(((GridView)(sender)).Parent.Parent.Parent.Parent);
         gvUniqueID = gvPara.UniqueID;
         gvPara.EditIndex = e.NewEditIndex;
 
-        strKeynm = grdPara.DataKeys[((GridViewRow)gvPara.NamingContainer).RowIndex].Values["TestTypeID"].ToString();
+        strKeynm = grdTestType.DataKeys[((GridViewRow)gvPara.NamingContainer).RowIndex].Values["TestTypeID"].ToString();
 
         setParaGrid(gvPara, strKeynm);
 
@@ -652,12 +652,12 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
     {
         GridView gvPara = (GridView)(sender);
         string strPara = ((GridView)sender).ClientID;
-        GridView grdPara = (GridView)(((GridView)(sender)).Parent.Parent.Parent.Parent);
+        GridView grdTestType = (GridView)(((GridView)(sender)).Parent.Parent.Parent.Parent);
         gvUniqueID = gvPara.UniqueID;
         
         gvPara.EditIndex = -1;
 
-        string strKeynm = grdPara.DataKeys[((GridViewRow)gvPara.NamingContainer).RowIndex].Values["TestTypeID"].ToString();
+        string strKeynm = grdTestType.DataKeys[((GridViewRow)gvPara.NamingContainer).RowIndex].Values["TestTypeID"].ToString();
 
         setParaGrid(gvPara, strKeynm);
 
@@ -792,15 +792,15 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
 
     protected void GridPara_RowUpdating(object sender, GridViewUpdateEventArgs e)
     {
-        String iditemid = "";
+        String testtypeid = "";
         
         Session["ItemInfo"]=null;
         
         String grditemid = ((GridView)(((GridView)sender).Parent.Parent.Parent.Parent)).ClientID;
       
-        GridView grdPara = (GridView)(((GridView)sender).Parent.Parent.Parent.Parent);
+        GridView grdTestType = (GridView)(((GridView)sender).Parent.Parent.Parent.Parent);
 
-        iditemid = grdPara.DataKeys[((GridViewRow)((GridView)sender).NamingContainer).RowIndex].Value.ToString();
+        testtypeid = grdTestType.DataKeys[((GridViewRow)((GridView)sender).NamingContainer).RowIndex].Value.ToString();
 
 
         GridView grdSun = (GridView)sender;
@@ -818,7 +818,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
             dt.Columns.Add("Result", "".GetType());
             dt.Columns.Add("Remark", "".GetType());
 
-            dt.Rows.Add(hdncustid.Value,hdnchallanid.Value, hdnitemid.Value, iditemid, grdSun.DataKeys[e.RowIndex].Value.ToString(), ((Label)grdSun.Rows[e.RowIndex].Cells[1].Controls[3]).Text,
+            dt.Rows.Add(hdncustid.Value,hdnchallanid.Value, hdnitemid.Value, testtypeid, grdSun.DataKeys[e.RowIndex].Value.ToString(), ((Label)grdSun.Rows[e.RowIndex].Cells[1].Controls[3]).Text,
                 ((TextBox)grdSun.Rows[e.RowIndex].Cells[2].Controls[1]).Text, ((TextBox)grdSun.Rows[e.RowIndex].Cells[3].Controls[1]).Text,
                 ((TextBox)grdSun.Rows[e.RowIndex].Cells[4].Controls[1]).Text,
                 ((TextBox)grdSun.Rows[e.RowIndex].Cells[5].Controls[1]).Text);
@@ -829,7 +829,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         gvUniqueID = grdSun.UniqueID;
         grdSun.EditIndex = -1;
 
-        setParaGrid(grdSun, iditemid);
+        setParaGrid(grdSun, testtypeid);
     }
     protected void GridPara_RowCreated(object sender, GridViewRowEventArgs e)
     {
@@ -845,15 +845,15 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         String strKeynm = "";
         if (e.Row.RowType == DataControlRowType.DataRow && (e.Row.RowState & DataControlRowState.Edit) > 0)//we are in edit mode
         {
-            TextBox tCustID = (TextBox)e.Row.Cells[4].Controls[1];
-            TextBox tchallanno = (TextBox)e.Row.Cells[2].Controls[1];
-            TextBox tantidite = (TextBox)e.Row.Cells[3].Controls[1];
+            TextBox tresult = (TextBox)e.Row.Cells[4].Controls[1];
+            TextBox tmin = (TextBox)e.Row.Cells[2].Controls[1];
+            TextBox tmax = (TextBox)e.Row.Cells[3].Controls[1];
             TextBox tremark = (TextBox)e.Row.Cells[5].Controls[1];
             
 
-            if (tchallanno != null && tantidite != null && tCustID != null)
+            if (tmin != null && tmax != null && tresult != null)
             {
-                tCustID.Attributes.Add("onkeyup", "return  setRemark('" + HttpUtility.JavaScriptStringEncode(tchallanno.Text) + "','" + HttpUtility.JavaScriptStringEncode(tantidite.Text) + "',this," + tremark.ClientID + ");");
+                tresult.Attributes.Add("onkeyup", "return  setRemark('" + HttpUtility.JavaScriptStringEncode(tmin.Text) + "','" + HttpUtility.JavaScriptStringEncode(tmax.Text) + "',this," + tremark.ClientID + ");");
                    
 
             }
