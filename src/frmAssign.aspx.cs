@@ -163,8 +163,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
 
         
         
-        GridView gvNewChallan = new GridView();
-        gvNewChallan=(GridView)rw.FindControl("GridChallan");
+        GridView gvNewChallan = (GridView)rw.FindControl("GridChallan");
         if (gvNewChallan.UniqueID == gvUniqueID)
         {
             gvNewChallan.PageIndex = gvNewPageIndex;
@@ -189,7 +188,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         string Promoter = e.Row.ClientID;
         if (e.Row.RowType == DataControlRowType.DataRow)
         {
-            GridView gvchallan = (GridView)e.Row.FindControl("GridChallan") as GridView;
+            GridView gvchallan = (GridView)e.Row.FindControl("GridChallan");
             int Count = gvchallan.Rows.Count;
             GridViewRow FooterRow = gvchallan.FooterRow;
         }
@@ -228,8 +227,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
             return;
         }
         
-        GridView gvNewItem = new GridView();
-        gvNewItem = (GridView)rw1.FindControl("GridItem");
+        GridView gvNewItem = (GridView)rw1.FindControl("GridItem");
         if (gvNewItem.UniqueID == gvUniqueID)
         {
             gvNewItem.PageIndex = gvNewPageIndex;
@@ -244,7 +242,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
 
 
         challanid = Convert.ToInt32(((System.Data.DataRowView)(e.Row.DataItem))["ChallanID"]);
-        gvNewItem.DataSource = PopulateChallanItems(Convert.ToInt32(challanid));
+        gvNewItem.DataSource = PopulateChallanItems(challanid);
         gvNewItem.DataBind();
 
         ScriptManager.RegisterStartupScript(this.Page, typeof(System.Web.UI.Page), "Expand", "<SCRIPT LANGUAGE='javascript'>" + "expandcollapse('div" + HttpUtility.JavaScriptStringEncode(hdncustid.Value) + "','one');</script>", false);
@@ -269,9 +267,8 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         string gridClientID = grditem.ClientID;
         string celldata = string.Empty;
         string hfvalue = string.Empty;
-        string NamingContainer = ((GridView)sender).Parent.Parent.Parent.Parent.Parent.Parent.Parent.Parent.UniqueID;
-        GridView GridView1 = (GridView)sender;
-        string DivID = GridView1.NamingContainer.ClientID;
+        string NamingContainer = grditem.Parent.Parent.Parent.Parent.Parent.Parent.Parent.Parent.UniqueID;
+        string DivID = grditem.NamingContainer.ClientID;
        
     }
     protected void GridItem_RowDataBound(object sender, GridViewRowEventArgs e)
@@ -296,8 +293,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         
 
 
-        GridView gvNewTestType = new GridView();
-        gvNewTestType = (GridView)rw.FindControl("GridTestType");
+        GridView gvNewTestType = (GridView)rw.FindControl("GridTestType");
         if (grditem.UniqueID == gvUniqueID)
         {
             grditem.PageIndex = gvNewPageIndex;
@@ -325,7 +321,6 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
 
             if (Session["ItemInfo"] != null)
             {
-                dtItemInfo = new DataTable();
                 dtItemInfo = (DataTable)Session["ItemInfo"];
 
                 if (dtItemInfo.Rows[0]["ItemID"].ToString() == itemid)
@@ -497,12 +492,9 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
 
     public void BindItemInnerGrid(GridView gv1, string id)
     {
-        DataSet dsa = new DataSet();
-        GridView GridView1 = (GridView)gv1;
-        GridView gva = (GridView)gv1;
         int challanid = Convert.ToInt32(id);
-        GridView1.DataSource = PopulateChallanItems(challanid);
-        GridView1.DataBind();
+        gv1.DataSource = PopulateChallanItems(challanid);
+        gv1.DataBind();
     }
     public void BindTestInnerGrid(GridView gv1)
     {
@@ -581,8 +573,8 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
                 try
                 {
                     dtSetpara.Rows.Add(hdncustid.Value, hdnchallanid.Value, hdnitemid.Value, gdvItem.DataKeys[row.RowIndex].Values[1].ToString(),paraId.ToString(),
-                            gdvItem.Rows[row.RowIndex].Cells[2].Text.ToString(),
-                            HttpUtility.HtmlDecode(gdvItem.Rows[row.RowIndex].Cells[3].Text.ToString()), HttpUtility.HtmlDecode(gdvItem.Rows[row.RowIndex].Cells[4].Text.ToString()), "", "");
+                            row.Cells[2].Text,
+                            HttpUtility.HtmlDecode(row.Cells[3].Text), HttpUtility.HtmlDecode(row.Cells[4].Text), "", "");
                 }
                 catch (Exception)
                 {
@@ -607,7 +599,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
                    
                     if (rwChallan.RowType == DataControlRowType.DataRow)
                     {
-                        strChallan = Convert.ToString(gvNewChallan.DataKeys[rwChallan.RowIndex].Value.ToString());
+                        strChallan = gvNewChallan.DataKeys[rwChallan.RowIndex].Value.ToString();
                         GridView gvNewItem = (GridView)rwChallan.FindControl("GridItem");
                         
                         BindItemInnerGrid(gvNewItem, strChallan);
@@ -635,7 +627,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
         string strKeynm = "";
         GridView gvPara =(GridView)(sender);
         string strPara = ((GridView)sender).ClientID;
-        GridView grdTestType =(GridView)(((GridView)(sender)).Parent.Parent.Parent.Parent);
+        GridView grdTestType =(GridView)gvPara.Parent.Parent.Parent.Parent;
         gvUniqueID = gvPara.UniqueID;
         gvPara.EditIndex = e.NewEditIndex;
 
@@ -652,7 +644,7 @@ public partial class MasterForms_frmAssign : System.Web.UI.Page
     {
         GridView gvPara = (GridView)(sender);
         string strPara = ((GridView)sender).ClientID;
-        GridView grdTestType = (GridView)(((GridView)(sender)).Parent.Parent.Parent.Parent);
+        GridView grdTestType = (GridView)gvPara.Parent.Parent.Parent.Parent;
         gvUniqueID = gvPara.UniqueID;
         
         gvPara.EditIndex = -1;
